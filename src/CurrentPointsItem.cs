@@ -1,9 +1,25 @@
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows;
 using ReputationLib;
 
 namespace RepWPF
 {
+    /// <summary>
+    /// A collection for CurrentPointsItem objects
+    /// </summary>
+    public class CurrentPointsCollection : ObservableCollection<CurrentPointsItem>
+    {
+        /// <summary>
+        /// A named subclass of the generic collection, so it can be declared and bound without a
+        /// generic type argument.
+        /// </summary>
+        public CurrentPointsCollection()
+            : base()
+        {
+        }
+    }
+
     /// <summary>
     /// One row of current points for binding. All values are strings, so formatting is left to
     /// whoever sets them.

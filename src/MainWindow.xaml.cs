@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Timers;
-using Microsoft.Windows.Controls;
 using Microsoft.Win32;
 using ReputationLib;
 using System.Windows;
@@ -117,6 +116,71 @@ namespace RepWPF
                 RenderChart();
         }
 
+        private void buttonManageSvc_Click( object sender, RoutedEventArgs e )
+        {
+            if ( WpfGlobals.Scraper.IsServiceRunning )
+                WpfGlobals.Scraper.StopService();
+            else
+                WpfGlobals.Scraper.StartService();
+
+            Title = WpfGlobals.Scraper.IsServiceRunning ? "Scraping service started" : "Scraping service stopped";
+        }
+
+        /// <summary>
+        /// A whole number becomes the member whose readings are loaded, and is saved; other text
+        /// is ignored. Get Data then shows the loaded readings.
+        /// </summary>
+        private void textBoxUserID_TextChanged( object sender, TextChangedEventArgs e )
+        {
+            int userID;
+            if ( !int.TryParse( ConfigPanel.textBoxUserID.Text, out userID ) )
+                return;
+
+            Globals.UserID = userID;
+            RepSettings.Default.UserID = userID;
+            RepSettings.Default.Save( );
+            WpfGlobals.Scraper.Reputations.GetData( );
+        }
+
+        private void textBoxGoalPoints_TextChanged( object sender, TextChangedEventArgs e )
+        {
+            RecalcGoal( );
+        }
+
+        private void buttonRecalcGoal_Click( object sender, RoutedEventArgs e )
+        {
+            RecalcGoal( );
+        }
+
+        private void dateTimePickerGoalDate_ValueChanged( object sender, SelectionChangedEventArgs e )
+        {
+            RecalcGoal( );
+        }
+
+        /// <summary>
+        /// Shows the points a day needed to go from the latest total to the goal points by the
+        /// goal date.
+        /// </summary>
+        private void RecalcGoal( )
+        {
+            int goalPoints;
+            DateTime? goalDate = StatedGoalPanel.dateTimePickerGoalDate.SelectedDate;
+            int currentPts = WpfGlobals.Scraper.Reputations.GetLatestPointValue( RepCategory.pts_All );
+
+            if ( !int.TryParse( StatedGoalPanel.textBoxGoalPoints.Text, out goalPoints ) )
+                StatedGoalPanel.labelGoalPerDay.Text = "Enter the goal as a whole number of points.";
+            else if ( goalDate == null || goalDate.Value.Date <= DateTime.Now.Date )
+                StatedGoalPanel.labelGoalPerDay.Text = "Pick a goal date after today.";
+            else if ( goalPoints <= currentPts )
+                StatedGoalPanel.labelGoalPerDay.Text = String.Format( "Goal reached: you have {0:#,##0} pts.", currentPts );
+            else
+            {
+                int days = ( goalDate.Value.Date - DateTime.Now.Date ).Days;
+                int perDay = (int) Math.Ceiling( (double) ( goalPoints - currentPts ) / days );
+                StatedGoalPanel.labelGoalPerDay.Text = String.Format( "{0:#,##0} pts a day to reach {1:#,##0} pts on {2}", perDay, goalPoints, goalDate.Value.ToString( "dd MMM yyyy" ) );
+            }
+        }
+
         private void buttonGetData_Click( object sender, RoutedEventArgs e )
         {
             // Changed values are recalculated before the top section and chart, because both read
@@ -147,6 +211,24 @@ namespace RepWPF
                     RenderChart();
                 }
             ) );
+        }
+
+        /// <summary>
+        /// Shows the message in the window's title, through the Dispatcher like ScrapeComplete.
+        /// </summary>
+        private void Scraper_ScrapeProgress( object sender, ScrapeEventArgs e )
+        {
+            Dispatcher.Invoke( System.Windows.Threading.DispatcherPriority.Normal, new Action(
+                delegate( )
+                {
+                    Title = e.Message;
+                }
+            ) );
+        }
+
+        private void Scraper_ScrapeFail( object sender, ScrapeEventArgs e )
+        {
+            Scraper_ScrapeProgress( sender, e );
         }
 
         #endregion
@@ -233,7 +315,7 @@ namespace RepWPF
             foreach ( RepCategory category in Enum.GetValues( typeof( RepCategory ) ) )
             {
                 // The none value is a placeholder, not a real category, so it gets no row.
-                if ( category != RepCategory.none )
+                if ( category != RepCategory.None )
                     WpfGlobals.CurrentPoints.Add( new CurrentPointsItem( )
                     {
                         CategoryName = category.ToString(),
