@@ -267,6 +267,8 @@ namespace RepWPF
 
         private void InitControls()
         {
+            ConfigPanel.textBoxUserID.Text = Globals.UserID.ToString( );
+
             StatedGoalPanel.dateTimePickerGoalDate.SelectedDate = DateTime.Now.Date;
             StatedGoalPanel.dateTimePickerGoalDate.SelectedDateFormat = DatePickerFormat.Short;
 
@@ -300,7 +302,18 @@ namespace RepWPF
             // all data. Both ends are truncated to the date before use.
             DateTime dateTo = comboTimePeriod == "Specified Period" ? ChartConfigPanel.datePickerTo.SelectedDate.Value : DateTime.Now;
 
-            ChartPanel.ShowChart( chartName, comboTimePeriod, dateFrom.Date, dateTo.Date, categories );
+            WpfGlobals.Charts.GetChartByTitle( chartName ).ShowTrendLine = ChartConfigPanel.checkBoxTrendLines.IsChecked == true;
+
+            // The charts throw when there are no readings yet or the range ends before it starts;
+            // the message is shown and the window stays up.
+            try
+            {
+                ChartPanel.ShowChart( chartName, comboTimePeriod, dateFrom.Date, dateTo.Date, categories );
+            }
+            catch ( Exception ex )
+            {
+                MessageBox.Show( ex.Message );
+            }
         }
 
         /// <summary>

@@ -75,6 +75,7 @@ namespace RepWPF
                 m_seriesColors.Add(RepCategory.Sports, Colors.Olive);
                 m_seriesColors.Add(RepCategory.Lifesupport, Colors.LightSteelBlue);
                 m_seriesColors.Add(RepCategory.Performances, Colors.Orange);
+                m_seriesColors.Add(RepCategory.pts_All, Colors.Black);
             }
         }
 
@@ -200,6 +201,7 @@ namespace RepWPF
             {
                 var trendSerie = new LineSeries();
                 var trendData = new List<RepItem>();
+                AddTrendLine(trendSerie, trendData, series.ItemsSource, series.Title, item => item.ChangeValue);
             }
         }
 
@@ -209,7 +211,35 @@ namespace RepWPF
             {
                 var trendSerie = new LineSeries();
                 var trendData = new List<RepItem>();
+                AddTrendLine(trendSerie, trendData, series.ItemsSource, series.Title, item => item.Value);
             }
+        }
+
+        /// <summary>
+        /// Fits a least-squares line through the series' points, y by TimeScraped, and adds it to the
+        /// chart from m_dateFrom to m_dateTo. Points at fewer than two times give no line.
+        /// </summary>
+        private void AddTrendLine(LineSeries trendSerie, List<RepItem> trendData, System.Collections.IEnumerable itemsSource, object title, Func<RepItem, int> y)
+        {
+            List<RepItem> points = itemsSource.Cast<RepItem>().ToList();
+            if (points.Select(item => item.TimeScraped).Distinct().Count() < 2)
+                return;
+
+            // x is in days from the start of the range
+            Func<DateTime, double> x = date => (date - m_dateFrom).TotalDays;
+            double meanX = points.Average(item => x(item.TimeScraped));
+            double meanY = points.Average(item => y(item));
+            double slope = points.Sum(item => (x(item.TimeScraped) - meanX) * (y(item) - meanY))
+                / points.Sum(item => Math.Pow(x(item.TimeScraped) - meanX, 2));
+
+            foreach (DateTime date in new[] { m_dateFrom, m_dateTo })
+                trendData.Add(new RepItem() { TimeScraped = date, Value = (int)Math.Round(meanY + slope * (x(date) - meanX)) });
+
+            trendSerie.ItemsSource = trendData;
+            trendSerie.Title = String.Format("{0} trend", title);
+            trendSerie.DependentValueBinding = new Binding("Value");
+            trendSerie.IndependentValueBinding = new Binding("TimeScraped");
+            this.ChartObj.Series.Add(trendSerie);
         }
 
         /// <summary>
@@ -237,6 +267,7 @@ namespace RepWPF
             catch (Exception)
             {
             }
+            CalculateTrendLine(series, this.ChartObj.Series.Count);
         }
 
         /// <summary>
@@ -260,6 +291,7 @@ namespace RepWPF
             catch (Exception)
             {
             }
+            CalculateTrendLine(series, this.ChartObj.Series.Count);
         }
 
         /// <summary>
