@@ -16,14 +16,17 @@ namespace ReputationLib.Tests
     {
         protected DbTest()
         {
-            Globals.ConnectionString = "Data Source=" + Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db");
+            Globals.ConnectionString = "Data Source=" + m_dbFile;
             Globals.UserID = 1;
             Globals.AdjustExistingDbTotals = false;
         }
 
-        public void Dispose()
+        readonly string m_dbFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db");
+
+        public virtual void Dispose()
         {
             Globals.AdjustExistingDbTotals = false;
+            File.Delete(m_dbFile);
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using ReputationLib;
 using Xunit;
@@ -45,42 +46,53 @@ namespace ReputationLib.Tests
         }
 
         [Fact]
-        public void Calculations_OverSeveralDays()
+        public void LatestAndDailyAverage_OverSeveralDays()
         {
             RepItemCollection items = new RepItemCollection();
             items.AddRange(Reading(1, DateTime.Today.AddDays(-400), (RepCategory.pts_All, 100), (RepCategory.XP, 50)));
-            items.AddRange(Reading(1, DateTime.Today, (RepCategory.pts_All, 500)));
             items.AddRange(Reading(1, DateTime.Now, (RepCategory.pts_All, 900)));
 
             Assert.Equal(900, items.GetLatestPointValue(RepCategory.pts_All));
             Assert.Equal(50, items.GetLatestPointValue(RepCategory.XP));
             Assert.Equal(2, items.GetDailyAverage(RepCategory.pts_All));
             Assert.Equal(0, items.GetDailyAverage(RepCategory.XP));
-
-            // Every period began after the first reading, so each counts from it.
-            foreach (RepPeriod period in Enum.GetValues(typeof(RepPeriod)))
-                AssertPeriodPoints(items, period, 800);
-
-            // With no reading before today, today counts from its first reading.
-            items.RemoveRange(0, 2);
-            items.Insert(0, Reading(1, DateTime.Today, (RepCategory.pts_All, 500))[0]);
-            AssertPeriodPoints(items, RepPeriod.Today, 400);
         }
 
-        static void AssertPeriodPoints(RepItemCollection items, RepPeriod period, int expectedEarned)
+        [Fact]
+        public void GetCurrentPeriodPoints_CountsFromTheLastReadingBeforeThePeriod()
         {
-            DateTime start = period == RepPeriod.Today ? DateTime.Today : new DateTime(DateTime.Today.Year, 1, 1);
-            double periodDays = period == RepPeriod.Today ? 1 : (start.AddYears(1) - start).TotalDays;
-            double daysBefore = (DateTime.Now - start).TotalDays;
+            DateTime today = DateTime.Today;
+            DateTime month = today.AddDays(1 - today.Day);
+            DateTime year = today.AddDays(1 - today.DayOfYear);
+            var periods = new Dictionary<RepPeriod, (DateTime start, DateTime end)>()
+            {
+                { RepPeriod.Today, (today, today.AddDays(1)) },
+                { RepPeriod.Week, (today.WeekStartDate(), today.WeekStartDate().AddDays(7)) },
+                { RepPeriod.Month, (month, month.AddMonths(1)) },
+                { RepPeriod.Year, (year, year.AddYears(1)) },
+            };
 
-            items.GetCurrentPeriodPoints(period, RepCategory.pts_All, out int earned, out int projected);
+            foreach (var (period, (start, end)) in periods)
+            {
+                RepItemCollection items = new RepItemCollection();
+                items.AddRange(Reading(1, start.AddDays(-30), (RepCategory.pts_All, 10)));
+                items.AddRange(Reading(1, start.AddSeconds(-1), (RepCategory.pts_All, 100)));
+                items.AddRange(Reading(1, start, (RepCategory.pts_All, 150)));
+                items.AddRange(Reading(1, DateTime.Now, (RepCategory.pts_All, 175)));
 
-            double daysAfter = (DateTime.Now - start).TotalDays;
-            Assert.Equal(expectedEarned, earned);
-            if (period == RepPeriod.Today || period == RepPeriod.Year)
-                Assert.InRange(projected, Math.Ceiling(earned * periodDays / daysAfter), Math.Ceiling(earned * periodDays / daysBefore));
-            else
-                Assert.True(projected >= earned);
+                double daysBefore = (DateTime.Now - start).TotalDays;
+                items.GetCurrentPeriodPoints(period, RepCategory.pts_All, out int earned, out int projected);
+                double daysAfter = (DateTime.Now - start).TotalDays;
+
+                double periodDays = (end - start).TotalDays;
+                Assert.Equal(75, earned);
+                Assert.InRange(projected, Math.Ceiling(75 * periodDays / daysAfter), Math.Ceiling(75 * periodDays / daysBefore));
+
+                // With no reading before the period, it counts from the first inside it.
+                items.RemoveRange(0, 2);
+                items.GetCurrentPeriodPoints(period, RepCategory.pts_All, out earned, out projected);
+                Assert.Equal(25, earned);
+            }
         }
 
         [Fact]

@@ -14,7 +14,7 @@ namespace ReputationLib.Tests
     /// Scrapes the stand-in site, started here on a free loopback port with a members file of the
     /// test's own.
     /// </summary>
-    public class ScraperTests : DbTest, IDisposable
+    public class ScraperTests : DbTest
     {
         const string Header = "id,name,XP,Muscial,Entertainment,Intellectual,CC,Sports,Lifesupport,Performances\n";
 
@@ -29,11 +29,11 @@ namespace ReputationLib.Tests
             m_site = new SiteServer(m_membersFile, RepSettings.Default.SiteUrl);
         }
 
-        void IDisposable.Dispose()
+        public override void Dispose()
         {
             m_site.Dispose();
             File.Delete(m_membersFile);
-            Dispose();
+            base.Dispose();
         }
 
         void WriteMembers(params string[] members)
