@@ -56,12 +56,19 @@ namespace RepWPF
         }
 
         /// <summary>
-        /// Handlers are detached in the finalizer, which runs on the finalizer thread; the static
-        /// scraper keeps this window reachable while the handlers are attached.
+        /// The static scraper keeps this window reachable while its handlers are attached, so
+        /// Window_Closed detaches them; the finalizer runs on the finalizer thread.
         /// </summary>
         ~MainWindow()
         {
             AddControlEventHandlers( false );
+            WpfGlobals.Scraper.ScrapeComplete -= Scraper_ScrapeComplete;
+            WpfGlobals.Scraper.ScrapeFail -= Scraper_ScrapeFail;
+            WpfGlobals.Scraper.ScrapeProgress -= Scraper_ScrapeProgress;
+        }
+
+        private void Window_Closed( object sender, EventArgs e )
+        {
             WpfGlobals.Scraper.ScrapeComplete -= Scraper_ScrapeComplete;
             WpfGlobals.Scraper.ScrapeFail -= Scraper_ScrapeFail;
             WpfGlobals.Scraper.ScrapeProgress -= Scraper_ScrapeProgress;
