@@ -377,7 +377,7 @@ namespace RepWPF
             Dispatcher.Invoke( System.Windows.Threading.DispatcherPriority.Normal, new Action(
                 delegate( )
                 {
-                    UpdateLeaderInfo( sender as ScrapeLeader, false );
+                    UpdateLeaderInfo( sc, false );
                 }
             ) );
 
@@ -391,7 +391,7 @@ namespace RepWPF
             Dispatcher.Invoke( System.Windows.Threading.DispatcherPriority.Normal, new Action(
                 delegate( )
                 {
-                    UpdateLeaderInfo( sender as ScrapeLeader, true );
+                    UpdateLeaderInfo( sc, true );
                 }
             ) );
 
@@ -404,13 +404,13 @@ namespace RepWPF
         /// </summary>
         private void UpdateLeaderInfo( ScrapeLeader sender, bool success )
         {
-            string m_leaderName = RepSettings.Default.LeaderName;
-            int m_leaderPoints = RepSettings.Default.LeaderPoints;
-            DateTime m_leaderDate = RepSettings.Default.LeaderDate;
+            string leaderName = RepSettings.Default.LeaderName;
+            int leaderPoints = RepSettings.Default.LeaderPoints;
+            DateTime leaderDate = RepSettings.Default.LeaderDate;
 
             // A leader counts as new when none is stored yet or the scraped name differs from the
             // stored one.
-            bool newLeader = String.IsNullOrEmpty( m_leaderName ) || m_leaderName != sender.LeaderName;
+            bool newLeader = String.IsNullOrEmpty( leaderName ) || leaderName != sender.LeaderName;
 
             if ( success )
             {
@@ -426,12 +426,12 @@ namespace RepWPF
                 {
                     // The new leader's baseline is today's date and current points, so their daily
                     // average restarts from zero.
-                    m_leaderDate = DateTime.Now.Date;
-                    m_leaderPoints = sender.LeaderPoints;
+                    leaderDate = DateTime.Now.Date;
+                    leaderPoints = sender.LeaderPoints;
 
                     RepSettings.Default.LeaderName = sender.LeaderName;
-                    RepSettings.Default.LeaderDate = m_leaderDate;
-                    RepSettings.Default.LeaderPoints = m_leaderPoints;
+                    RepSettings.Default.LeaderDate = leaderDate;
+                    RepSettings.Default.LeaderPoints = leaderPoints;
                     RepSettings.Default.Save( );
                 }
 
@@ -439,7 +439,7 @@ namespace RepWPF
                 int daysToCatch = 0;
                 int currentPts = WpfGlobals.Scraper.Reputations.GetLatestPointValue( RepCategory.pts_All );
                 int ptsDiff = sender.LeaderPoints - currentPts;
-                TimeSpan leaderSpan = DateTime.Now - m_leaderDate;
+                TimeSpan leaderSpan = DateTime.Now - leaderDate;
                 // how much the leader is getting per day, avg over their stretch of consecutive days at the top
                 int leaderDailyAvg = 0;
                 int myDailyAvg = 0;
@@ -451,13 +451,13 @@ namespace RepWPF
                 {
                     // Example: the leader gained 300 points over 4.5 days, so Ceiling(300 / 4.5) =
                     // Ceiling(66.7) = 67 per day.
-                    leaderDailyAvg = (int) Math.Ceiling( (double) ( sender.LeaderPoints - m_leaderPoints ) / leaderSpan.TotalDays );
+                    leaderDailyAvg = (int) Math.Ceiling( ( sender.LeaderPoints - leaderPoints ) / leaderSpan.TotalDays );
                     myDailyAvg = WpfGlobals.Scraper.Reputations.GetDailyAverage( RepCategory.pts_All );
                     // Equal averages make the divisor below zero; dividing a double by zero gives
                     // infinity, and the int cast of that result is not a positive day count.
                     paceMatch = myDailyAvg == leaderDailyAvg;
                     // how many days will it take for the user's avg to surpass the leader's
-                    daysToCatch = (int) Math.Ceiling( (double) ptsDiff / (double) ( myDailyAvg - leaderDailyAvg ) );
+                    daysToCatch = (int) Math.Ceiling( (double) ptsDiff / ( myDailyAvg - leaderDailyAvg ) );
                 }
 
                 // A zero or negative result means the gap is not closing, or the baseline is too
