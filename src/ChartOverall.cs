@@ -27,9 +27,8 @@ namespace RepWPF
             SetTitle(String.Format("as of {0}", lastDate.ToString("dd MMM yyyy")));
 
             // data series
-            var data = new List<RepItem>();
             // Performances is left out of the pie even when it is checked.
-            data = WpfGlobals.Scraper.Reputations.Where(item => item.TimeScraped.Date == lastDate
+            var data = WpfGlobals.Scraper.Reputations.Where(item => item.TimeScraped.Date == lastDate
                                                                 && categories.Contains(item.Category)
                                                                 && item.Category != RepCategory.Performances).ToList();
 

@@ -503,14 +503,12 @@ namespace RepWPF
         {
             // Matches on the chart control's Name against the enum's name; returns null when
             // nothing matches.
-            RepChart repChart = this.Where(item => item.ChartObj.Name == name.ToString()).FirstOrDefault<RepChart>();
-            return repChart;
+            return this.FirstOrDefault(item => item.ChartObj.Name == name.ToString());
         }
 
         public RepChart GetChartByTitle(string title)
         {
-            RepChart repChart = this.Where(item => item.TitlePrefix == title).FirstOrDefault<RepChart>();
-            return repChart;
+            return this.FirstOrDefault(item => item.TitlePrefix == title);
         }
 
         public void ShowChart(string name)

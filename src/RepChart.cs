@@ -104,34 +104,33 @@ namespace RepWPF
             if (comboTimePeriod != "Specified Period" && dateFrom.Ticks > 0)
                 dateFrom = dateFrom.AddTicks(dateFrom.Ticks * -1);
 
-            List<RepItem> result;
             switch (comboTimePeriod)
             {
                 case "Current Week":
-                    dateFrom = dateFrom.AddTicks((long)Math.Max(0, dateTo.WeekStartDate().Ticks));
+                    dateFrom = dateFrom.AddTicks(Math.Max(0, dateTo.WeekStartDate().Ticks));
                     break;
 
                 case "Current Month":
                     // Steps back Day-1 days, e.g. the 17th goes back 16 days to the 1st, keeping
                     // dateTo's time of day.
-                    dateFrom = dateFrom.AddTicks((long)Math.Max(0, dateTo.AddDays((dateTo.Day - 1) * -1).Ticks));
+                    dateFrom = dateFrom.AddTicks(Math.Max(0, dateTo.AddDays((dateTo.Day - 1) * -1).Ticks));
                     break;
 
                 case "Current Year":
                     // DayOfYear works the same way: day 45 goes back 44 days to 1 January.
-                    dateFrom = dateFrom.AddTicks((long)Math.Max(0, dateTo.AddDays((dateTo.DayOfYear - 1) * -1).Ticks));
+                    dateFrom = dateFrom.AddTicks(Math.Max(0, dateTo.AddDays((dateTo.DayOfYear - 1) * -1).Ticks));
                     break;
 
                 case "Last 7 days":
-                    dateFrom = dateFrom.AddTicks((long)Math.Max(0, dateTo.AddDays(-7).Ticks));
+                    dateFrom = dateFrom.AddTicks(Math.Max(0, dateTo.AddDays(-7).Ticks));
                     break;
 
                 case "Last 30 days":
-                    dateFrom = dateFrom.AddTicks((long)Math.Max(0, dateTo.AddDays(-30).Ticks));
+                    dateFrom = dateFrom.AddTicks(Math.Max(0, dateTo.AddDays(-30).Ticks));
                     break;
 
                 case "Last 365 days":
-                    dateFrom = dateFrom.AddTicks((long)Math.Max(0, dateTo.AddDays(-365).Ticks));
+                    dateFrom = dateFrom.AddTicks(Math.Max(0, dateTo.AddDays(-365).Ticks));
                     break;
 
                 // Only this period can arrive with an inverted range, as the others derive
@@ -146,11 +145,8 @@ namespace RepWPF
             m_dateTo = dateTo;
             m_dateFrom = dateFrom;
 
-            result = null;
-            // The final true is passed to Between as its third argument.
-            result = repItems.Where(item => item.Category == category
-                                     && item.TimeScraped.Between(dateFrom, dateTo, true)).ToList();
-            return result;
+            return repItems.Where(item => item.Category == category
+                                     && item.TimeScraped.Between(dateFrom, dateTo, datesOnly: true)).ToList();
         }
 
         /// <summary>

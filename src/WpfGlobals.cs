@@ -44,8 +44,7 @@ namespace RepWPF
         #region Code
         static WpfGlobals()
         {
-            // The scraper is built with false as its argument.
-            Scraper = new RepScraper(false);
+            Scraper = new RepScraper(startService: false);
             Charts = new RepChartCollection();
             CurrentPoints = new CurrentPointsCollection();
             EarnedPoints = new EarnedPointsCollection();
