@@ -10,7 +10,7 @@ using ReputationLib;
 namespace RepWPF
 {
     /// <summary>
-    /// Line chart of each category's day-to-day change.
+    /// Line chart of each category's change since the start of the range.
     /// </summary>
     public class ChartAccumulated : RepChart
     {
@@ -30,30 +30,29 @@ namespace RepWPF
                 var data = this.GetSeriesList(scraper.Reputations, comboTimePeriod, category, dateFrom, dateTo);
                 var outputData = new List<RepItem>();
 
-                // prevDayTotal is set only from the first point, so each later value is its change
-                // since the start of the range, not since the day before. E.g. 100, 130, 180
-                // become 0, 30, 80.
-                int prevDayTotal = 0;
+                // firstDayTotal is set from the first point, so each later value is its change
+                // since the start of the range. E.g. 100, 130, 180 become 0, 30, 80.
+                int firstDayTotal = 0;
                 int todayTotal;
                 for (int i = 0; i < data.Count; i++)
                 {
                     todayTotal = 0;
-                    RepItem tmp = data[i];
+                    RepItem item = data[i];
 
                     if (i > 0)
                     {
-                        todayTotal = tmp.Value - prevDayTotal;
-                        m_highestValue = Math.Max(m_highestValue, tmp.Value - prevDayTotal);
+                        todayTotal = item.Value - firstDayTotal;
+                        m_highestValue = Math.Max(m_highestValue, item.Value - firstDayTotal);
                     }
                     else // for the first datapoint
-                        prevDayTotal = tmp.Value;
+                        firstDayTotal = item.Value;
 
                     RepItem outputAdjusted = new RepItem()
                     {
-                        Category = tmp.Category,
-                        ChangeValue = tmp.ChangeValue,
-                        CPUserID = tmp.CPUserID,
-                        TimeScraped = tmp.TimeScraped,
+                        Category = item.Category,
+                        ChangeValue = item.ChangeValue,
+                        CPUserID = item.CPUserID,
+                        TimeScraped = item.TimeScraped,
                         Value = todayTotal
                     };
                     outputData.Add(outputAdjusted);
