@@ -6,7 +6,6 @@ using System.Windows.Data;
 
 namespace RepWPF
 {
-#pragma warning disable 618
     /// <summary>
     /// Overriding the default style key makes WPF look for a theme style keyed to this type instead
     /// of reusing the ListBox style.
@@ -55,5 +54,4 @@ namespace RepWPF
         {
         }
     }
-#pragma warning restore 618
 }
